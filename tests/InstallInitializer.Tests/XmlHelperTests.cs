@@ -25,6 +25,7 @@ namespace Ixtelin.Evnelia.InstallPackage.Tests
 
             XmlHelper.Serialize(filePath, config);
             AssertSame(config, XmlHelper.DeserializeFromFile<AppConfig>(filePath));
+            File.Delete(filePath);
             await XmlHelper.SerializeAsync(filePath, config);
             AssertSame(config, await XmlHelper.DeserializeFromFileAsync<AppConfig>(filePath));
 
