@@ -75,17 +75,17 @@ namespace Ixtelin.Evnelia.InstallPackage
                     key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", RegistryKeyPermissionCheck.ReadWriteSubTree);
                 }
 
-                string subkey = @"IxtelinCortex";
+                string valueName = @"IxtelinCortex";
 
                 if (started)
                 {
                     string path = String.Format(@"{0}IxtelinCortex.exe -autorun", AppDomain.CurrentDomain.BaseDirectory);
 
-                    key.SetValue(subkey, path);
+                    key.SetValue(valueName, path);
                 }
                 else
                 {
-                    key.DeleteValue(subkey);
+                    key.DeleteValue(valueName);
                 }
 
                 return true;
